@@ -32,7 +32,7 @@ namespace Sigee
         [WebMethod]
         public static string loadPagePolygonMapData(string dataUrl)
         {
-            SigeeTenantContext db = new SigeeTenantContext();
+            using SigeeTenantContext db = new SigeeTenantContext();
 
             // The cast assumes the request is authenticated with AppSigeeeIdentity. Any other
             // identity type throws InvalidCastException.
