@@ -36,10 +36,10 @@ namespace Sigee
 
             // The cast assumes the request is authenticated with AppSigeeeIdentity. Any other
             // identity type throws InvalidCastException.
-            int tenanantId = ((AppSigeeeIdentity)HttpContext.Current.User.Identity).TenantId;
+            int tenantId = ((AppSigeeeIdentity)HttpContext.Current.User.Identity).TenantId;
             // Find returns null for an unknown id, and the next line would then throw
             // NullReferenceException.
-            Tenant tenant = db.Tenants.Find(tenanantId);
+            Tenant tenant = db.Tenants.Find(tenantId);
             int superAdminId = tenant.SuperAdminId;
             Tenant superAdminTenant = db.Tenants.Find(superAdminId);
 
