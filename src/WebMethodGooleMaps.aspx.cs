@@ -49,10 +49,10 @@ namespace Sigee
             // Only groups with CorreoEnviado set count. The caller's own groups always come before
             // the external ones in the combined list, each block ordered by ApologiaPoligonoId.
             // That combined order decides the order of points in the output.
-            List<ApologiaPoligonoGrupo> apologiasPoligonoBase = db.ApologiaPoligonoGrupos.Select(s => s).Where(s => s.TenantId == tenant.TenantId &&  s.CorreoEnviado == true).OrderBy(o => o.ApologiaPoligonoId).ToList();
+            List<ApologiaPoligonoGrupo> apologiasPoligonoBase = db.ApologiaPoligonoGrupos.Where(s => s.TenantId == tenant.TenantId &&  s.CorreoEnviado == true).OrderBy(o => o.ApologiaPoligonoId).ToList();
             // External groups must also have Estado "aprobado", a condition the caller's own
             // groups do not need.
-            List<ApologiaPoligonoGrupo> apologiasPoligonoExter = db.ApologiaPoligonoGrupos.Select(s => s).Where(s => s.TenantId == exterTenantId && s.Estado == "aprobado" && s.CorreoEnviado == true).OrderBy(o => o.ApologiaPoligonoId).ToList();
+            List<ApologiaPoligonoGrupo> apologiasPoligonoExter = db.ApologiaPoligonoGrupos.Where(s => s.TenantId == exterTenantId && s.Estado == "aprobado" && s.CorreoEnviado == true).OrderBy(o => o.ApologiaPoligonoId).ToList();
 
             List<ApologiaPoligonoGrupo> apologiasPoligono = new List<ApologiaPoligonoGrupo>();
             apologiasPoligono.AddRange(apologiasPoligonoBase);
@@ -60,7 +60,7 @@ namespace Sigee
 
             // This list is only used as-is in the non-super-administrator branch. The super
             // administrator branch replaces it for each accepted group.
-            List<TenantData> tenantsApologiasPoligono = db.TenantDatas.Select(s => s).Where(s => s.TenantId == tenant.TenantId).OrderBy(o => o.Lat).ToList();
+            List<TenantData> tenantsApologiasPoligono = db.TenantDatas.Where(s => s.TenantId == tenant.TenantId).OrderBy(o => o.Lat).ToList();
 
             List<TenantPolygonPoint> list = new List<TenantPolygonPoint>();
 
@@ -76,7 +76,7 @@ namespace Sigee
 
                 // This removes groups owned by the super administrator tenant, so only child and
                 // external submissions reach the map.
-                apologiasPoligono = apologiasPoligono.Select(s => s).Where(s => s.TenantId != superAdminId).ToList();
+                apologiasPoligono = apologiasPoligono.Where(s => s.TenantId != superAdminId).ToList();
 
                 // Only groups whose ProxyAdminEstado is "aceptado" add points. Points follow group
                 // order, and within each group they are sorted by Lat.
@@ -89,9 +89,9 @@ namespace Sigee
                         // child-tenant groups read from TablaNumero. Swapping the two columns
                         // would load a different point table for each kind.
                         if (apologiaPoligono.TenantId == exterTenantId)
-                            tenantsApologiasPoligono = db.TenantDatas.Select(s => s).Where(s => s.TenantId == apologiaPoligono.TenantId && s.TablaNumero == apologiaPoligono.TablaNumeroActual).OrderBy(d => d.Lat).ToList();
+                            tenantsApologiasPoligono = db.TenantDatas.Where(s => s.TenantId == apologiaPoligono.TenantId && s.TablaNumero == apologiaPoligono.TablaNumeroActual).OrderBy(d => d.Lat).ToList();
                         else
-                            tenantsApologiasPoligono = db.TenantDatas.Select(s => s).Where(s => s.TenantId == apologiaPoligono.TenantId && s.TablaNumero == apologiaPoligono.TablaNumero).OrderBy(d => d.Lat).ToList();
+                            tenantsApologiasPoligono = db.TenantDatas.Where(s => s.TenantId == apologiaPoligono.TenantId && s.TablaNumero == apologiaPoligono.TablaNumero).OrderBy(d => d.Lat).ToList();
 
                         Tenant tenantOwnerApologiaPoligono = db.Tenants.Find(apologiaPoligono.TenantId);
 
