@@ -172,10 +172,9 @@ namespace Sigee
             }
 
             //Se convierte en formato Json los datos
-            var jsonResult = Newtonsoft.Json.JsonConvert.SerializeObject(new { data = list });
             // The shape is {"data":[...]}. An empty array is returned when no rows match, except
             // for the early null above.
-            return jsonResult;
+            return Newtonsoft.Json.JsonConvert.SerializeObject(new { data = list });
         }
     }
 }
